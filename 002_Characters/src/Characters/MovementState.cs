@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Characters {
+	/// <summary>
+	/// Where a mover stands relative to its target.
+	/// </summary>
+	public enum MovementState {
+		NoDestination,
+		ReachedDestination,
+		UnreachedDestination
+	}
+}
