@@ -53,7 +53,7 @@ public class Cam : MonoBehaviour
 
   // =============================================================
 
-  public void UpdateCam(bool hasLasers)
+  public void UpdateCam(bool hasLasers = false)
   {
     if (shaking)
     {

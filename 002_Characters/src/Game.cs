@@ -589,6 +589,8 @@ public class Game : MonoBehaviour
 	
 	public void ShowStartMenu()
 	{
+		ui.ShowScreen(ScreenType.Start, false);
+		state = GameState.Start;
 	}
 
 	public void OnOptionsPressed()

@@ -221,9 +221,9 @@ public class Hud : MonoBehaviour
 
 	private void OnLogoAppeared()
 	{
-		// The start UI is shown and the sound played only if the game is still in the Label state
+		// The start UI is shown and the sound played only if the game is still in the Start state
 		// when the logo lands.
-		if (game.State == GameState.Label)
+		if (game.State == GameState.Start)
 		{
 			Cam.Instance.Shake (1.0f);
 			UI.Instance.ShowScreen(ScreenType.Start, true, false);

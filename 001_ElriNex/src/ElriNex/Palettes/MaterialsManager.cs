@@ -88,7 +88,7 @@ namespace ElriNex.Palettes
 			{
 				JsonData obj	= JsonMapper.ToObject(file.text);
 				// A file without "count" falls back to a single default palette.
-				if (obj["count"] == null)
+				if (!obj.Keys.Contains("count"))
 				{
 					palettes.Add(new PaletteData(colorNames, 0));
 					paletteCount = 1;
@@ -349,6 +349,16 @@ namespace ElriNex.Palettes
 		
 		public void Save()
 		{
+			// Same layout as Init reads: the count, then one palette per index key.
+			JsonData obj	= new JsonData();
+			obj["count"]	= paletteCount;
+			for (int i = 0; i < paletteCount; i++)
+			{
+				obj[i.ToString()] = palettes[i].ToJsonData;
+			}
+			
+			string jsonString = JsonFormatter.Format(JsonMapper.ToJson(obj));
+			System.IO.File.WriteAllText(PATH + FILE_NAME + ".json", jsonString);
 		}
 	}
 }

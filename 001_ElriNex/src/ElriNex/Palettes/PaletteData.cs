@@ -51,7 +51,7 @@ namespace ElriNex.Palettes {
 			}
 			// A missing "name" key falls back to "Palette"; colors absent from the JSON start as
 			// START_HEX at full alpha.
-			this.paletteName = (string)data["name"] ?? "Palette";
+			this.paletteName = data.Keys.Contains("name") ? (string)data["name"] : "Palette";
 			this.count = colorNames.Length;
 			this.colors = new ColorData[this.count];
 			this.colorNames = colorNames;

@@ -328,8 +328,7 @@ namespace Characters.Enemies
         PentagramEnemy enemy = (PentagramEnemy)pool.Pop(8).GetComponent<PentagramEnemy>();
         enemy.gameObject.SetActive(true);
         enemy.transform.position = pos.position;
-        // No balance is passed here, yet the caster's StartEnemy reads from it.
-        enemy.StartEnemy();
+        enemy.StartEnemy(balance);
         pentagramEnemies.Add(enemy);
       }
     }
