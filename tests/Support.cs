@@ -49,9 +49,10 @@ public abstract class TestBase : IDisposable
 	}
 
 	/// <summary>A round in play: start button, then a key once the tip may be dismissed.</summary>
-	protected void Round(int heroes = 1, bool mobile = false)
+	protected void Round(int heroes = 1, bool mobile = false, Action setup = null)
 	{
 		Title(mobile);
+		setup?.Invoke();
 		scene.game.OnStartButtonPressed(heroes);
 		Frames(61);
 		Input.Press(KeyCode.Space);
@@ -76,6 +77,8 @@ public abstract class TestBase : IDisposable
 	{
 		scene.balance.secondProbability = type == 2 ? 0f : 2f;
 		scene.balance.thirdProbability = type == 3 ? 0f : 2f;
+		Scene.Set(scene.enemies, "secondProbability", scene.balance.secondProbability);
+		Scene.Set(scene.enemies, "thirdProbability", scene.balance.thirdProbability);
 		scene.enemies.SpawnEnemy();
 		EnemyBase enemy = Enemies[Enemies.Count - 1];
 		enemy.transform.position = at;
