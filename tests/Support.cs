@@ -65,6 +65,7 @@ public abstract class TestBase : IDisposable
 	{
 		Scene.Set(scene.enemies, "noSpawn", true);
 		Scene.Set(scene.enemies, "pentagramSpawnDelay", 1e6f);
+		Scene.Set(scene.enemies, "leftPentagramSpawnDelay", 1e6f);
 		scene.balance.pentragramEnemySpeed = 0f;
 	}
 
