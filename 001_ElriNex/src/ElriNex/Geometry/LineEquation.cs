@@ -31,8 +31,8 @@ namespace ElriNex.Geometry
 
             float s = Vector2.Distance(start, point), e = Vector2.Distance(end, point);
 
-            float s2 = Mathf.Sqrt(d * d + s * s);
-            float e2 = Mathf.Sqrt(d * d + e * e);
+            float s2 = Mathf.Sqrt(s * s - d * d);
+            float e2 = Mathf.Sqrt(e * e - d * d);
 
             if (s2 <= distBetween && e2 <= distBetween)
                 return d;
