@@ -335,11 +335,12 @@ public class LibraryJobTests : TestBase
 		Assert.NotEqual(0, manager.CurrentPaletteIndex);
 		manager.AddNew();
 		Assert.Equal("Palette_3", manager.CurrentPalette.Name);
-		manager.Delete(3);
-		Assert.Equal(3, manager.GetPaletteNames().Length);
+		manager.AddNew();
+		manager.Delete(4);
+		Assert.Equal(4, manager.GetPaletteNames().Length);
 		manager.Save();
 		Engine.Clear();
-		Assert.Equal(new[] { "A", "B", "C" }, Palettes(null).GetPaletteNames());
+		Assert.Equal(new[] { "A", "B", "C", "Palette_3" }, Palettes(null).GetPaletteNames());
 		Assert.Equal(0f, Palettes(null).GetColorByName("BACK").g);
 	}
 
