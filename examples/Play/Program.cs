@@ -100,7 +100,7 @@ public static class Program
 	public static string Status(Scene scene)
 	{
 		string heroes = string.Join(" ", UnityEngine.Object.FindObjectsOfType<Hero>()
-			.Select(h => h.name + " hp=" + F(h.Health) + " mana=" + F(h.Mana)));
+			.Select(h => h.name + " at=(" + F(h.Pos.x) + "," + F(h.Pos.y) + ") hp=" + F(h.Health) + " mana=" + F(h.Mana)));
 		string panel = scene.startUI.activeSelf ? "start" : scene.gameUI.activeSelf ? "game"
 			: scene.optionsUI.activeSelf ? "options" : scene.resultUI.activeSelf ? "result" : "none";
 		var status = "frame=" + Time.frameCount + " state=" + scene.game.State
