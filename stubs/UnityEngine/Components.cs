@@ -163,7 +163,7 @@ namespace UnityEngine
         public Vector2 size { get { return m_Size; } set { m_Size = value; } }
         public Vector2 offset { get { return m_Offset; } set { m_Offset = value; } }
 
-        Vector2[] Corners()
+        internal Vector2[] Corners()
         {
             var world = transform.World;
             var corners = new Vector2[4];
@@ -178,9 +178,8 @@ namespace UnityEngine
         }
 
         /// <summary>Separating axes of two convex quads.</summary>
-        internal bool Overlaps(Collider2D other)
+        internal static bool Overlaps(Vector2[] a, Vector2[] b)
         {
-            Vector2[] a = Corners(), b = other.Corners();
             foreach (Vector2[] shape in new[] { a, b })
             {
                 for (int i = 0; i < 4; i++)

@@ -41,9 +41,13 @@ namespace UnityEngine
             ResumeRoutines();
             GUI.labels.Clear();
             Broadcast("OnGUI");
-            foreach (Object obj in pendingDestroy.ToArray())
+            // An OnDisable sent here may destroy more objects; they go at the end of this frame too.
+            while (pendingDestroy.Count > 0)
+            {
+                Object obj = pendingDestroy[0];
+                pendingDestroy.RemoveAt(0);
                 DestroyNow(obj);
-            pendingDestroy.Clear();
+            }
         }
 
         public static void Quit()
@@ -227,10 +231,11 @@ namespace UnityEngine
                         if (c is Collider2D collider && collider.enabled)
                             colliders.Add(collider);
 
+            Vector2[][] corners = colliders.Select(c => c.Corners()).ToArray();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
-                    if (colliders[i].gameObject != colliders[j].gameObject && colliders[i].Overlaps(colliders[j]))
+                    if (colliders[i].gameObject != colliders[j].gameObject && Collider2D.Overlaps(corners[i], corners[j]))
                         now.Add(colliders[i].id < colliders[j].id ? (colliders[i], colliders[j]) : (colliders[j], colliders[i]));
 
             foreach (var pair in now)
@@ -265,7 +270,7 @@ namespace UnityEngine
             GameObject copy = CopyTree(source, null, map);
             copy.name = source.name + "(Clone)";
 
-            foreach (var pair in map.ToArray())
+            foreach (var pair in map)
                 if (pair.Key is Component from && !(from is Transform))
                     CopyFields(from, (Component)pair.Value, map);
             foreach (var pair in map)
