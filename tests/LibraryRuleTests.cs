@@ -26,6 +26,14 @@ public class LibraryRuleTests : TestBase
 		open[2, 3] = 0;
 		open[3, 2] = 0;
 		Assert.Null(PathFinder.GetPath(open, new PathCell(0, 0), new PathCell(3, 3)));
+		// a shorter way to a cell already waiting must re-sort it, or the longer way wins
+		string[] rows = { "1111111", "1110001", "1111111", "1111111", "1101111", "1111111",
+			"0111111", "1111101", "0111111", "0011111", "0111111" };
+		var walls = new int[11, 7];
+		for (int x = 0; x < 11; x++)
+			for (int z = 0; z < 7; z++)
+				walls[x, z] = rows[x][z] - '0';
+		Assert.Equal(12, PathFinder.GetDirections(walls, new PathCell(9, 5), new PathCell(0, 4)).Count);
 	}
 
 	[Fact]

@@ -71,6 +71,7 @@ namespace ElriNex.AI
                         {
                             cellToCheck.Previous = checkedCell;
                             cellToCheck.FromStart = item.FromStart;
+                            cellToCheck.CalcHeuristic(destination);
                         }
                     }
                     // if cell wasnt check, add it to to check list
