@@ -335,6 +335,7 @@ public class LibraryJobTests : TestBase
 		Assert.NotEqual(0, manager.CurrentPaletteIndex);
 		manager.AddNew();
 		Assert.Equal("Palette_3", manager.CurrentPalette.Name);
+		Assert.Equal(Color.magenta, manager.GetColorByName("BACK"));
 		manager.AddNew();
 		manager.Delete(4);
 		Assert.Equal(4, manager.GetPaletteNames().Length);

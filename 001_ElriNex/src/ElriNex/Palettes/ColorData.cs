@@ -44,6 +44,7 @@ namespace ElriNex.Palettes
 			this.name	= name;
 			this.HexValue	= hexValue;
 			this.Alpha		= alpha;
+			this.color		= ColorTools.ColorFrom(hexValue, alpha);
 		}
 		
 		public ColorData(string name, Color color)
