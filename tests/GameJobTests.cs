@@ -162,7 +162,11 @@ public class GameJobTests : TestBase
 		Frames(1);
 		Assert.Equal(80f, Heroes[0].Mana, 0);
 		Assert.Single(Object.FindObjectsOfType<ShootingTurret>());
-		Frames(120);
+		Transform bullet = Object.FindObjectsOfType<Bullet>().Single().transform;
+		Vector3 from = bullet.position;
+		Frames(6);
+		Assert.Equal(scene.balance.heroBulletSpeed * 0.1f, Vector3.Distance(from, bullet.position), 3);
+		Frames(114);
 		Assert.Equal(5f, enemy.Health);
 		Assert.Empty(Object.FindObjectsOfType<ShootingTurret>());
 		Assert.Empty(Object.FindObjectsOfType<Bullet>());

@@ -48,7 +48,6 @@ namespace Guns
 
 		public void UpdateBullet()
 		{
-			tf.position += direction * Time.deltaTime;
 			lifeTime -= Time.deltaTime;
 			// A negative lifetime marks the bullet finished but leaves it where it is, so the
 			// owner has to poll Finished.
