@@ -389,6 +389,12 @@ public class LibraryJobTests : TestBase
 		Assert.InRange(go.transform.position.x, 2.1f, 3f);
 		Frames(120);
 		Assert.InRange(go.transform.position.x, 1.97f, 2.03f);
+		float snapped = go.transform.position.x;
+		Input.SetTouches(new Touch { position = new Vector2(640f + 72f, 100f) });
+		Frames(1);
+		Input.SetTouches(new Touch { position = new Vector2(640f, 100f) });
+		Frames(1);
+		Assert.Equal(snapped - 1f, go.transform.position.x, 3);
 	}
 
 	[Fact]

@@ -63,7 +63,13 @@ namespace UnityEngine
         public static void Press(KeyCode key) { pressed.Add(key); }
         public static void SetMouseButton(int button, bool down) { SetKey(KeyCode.Mouse0 + button, down); }
         public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
-        public static void SetTouches(params Touch[] touches) { touchList = touches; }
+        /// <summary>As in the engine, the mouse position follows the first touch while one is down.</summary>
+        public static void SetTouches(params Touch[] touches)
+        {
+            touchList = touches;
+            if (touches.Length > 0)
+                mousePosition = touches[0].position;
+        }
         public static void SetJoystickNames(params string[] names) { joystickNames = names; }
 
         internal static void BeginFrame()
