@@ -323,5 +323,8 @@ public class GameJobTests : TestBase
 		scene.game.ShowStartMenu();
 		Assert.Equal(GameState.Start, scene.game.State);
 		Assert.True(scene.startUI.activeSelf);
+		Assert.Empty(Heroes);
+		Assert.Empty(Object.FindObjectsOfType<Hero>());
+		Assert.Empty(Object.FindObjectsOfType<EnemyBase>());
 	}
 }

@@ -589,6 +589,7 @@ public class Game : MonoBehaviour
 	
 	public void ShowStartMenu()
 	{
+		Free();
 		ui.ShowScreen(ScreenType.Start, false);
 		state = GameState.Start;
 	}
