@@ -141,6 +141,7 @@ public class LibraryJobTests : TestBase
 	public void L5_JsonFormatterIndentsObjectsAndKeepsArraysOnOneLine()
 	{
 		Assert.Equal("{\n\t\"a\" : [1, 2],\n\t\"b\" : {\n\t\t\"c\" : 3\n\t}\n}", JsonFormatter.Format("{\"a\":[1,2],\"b\":{\"c\":3}}"));
+		Assert.Equal("{\n\t\"n\" : \"a:b, {c} \\\"d,\"\n}", JsonFormatter.Format("{\"n\":\"a:b, {c} \\\"d,\"}"));
 	}
 
 	[Fact]
@@ -238,6 +239,9 @@ public class LibraryJobTests : TestBase
 		lines.SetPositions(new[] { new Vector2(0f, 0f), new Vector2(0f, 2f), new Vector2(2f, 2f) });
 		Frames(1);
 		Assert.Equal(3, go.transform.childCount);
+		Engine.Quit();
+		Frames(1);
+		Assert.Equal(3, go.transform.childCount);
 		lines.Clear();
 		Frames(1);
 		Assert.Equal(0, go.transform.childCount);
@@ -258,6 +262,11 @@ public class LibraryJobTests : TestBase
 		pad.Init(0);
 		Assert.Equal(KeyCode.Joystick1Button3, pad.Buttons[0]);
 		Assert.Equal("axis5", pad.Axes[2].Name);
+		// a built game has no Assets/Resources: the bare file, read first, is written
+		Directory.Delete("Assets", true);
+		Frames(1);
+		pad.Init(0);
+		Assert.Contains("\"buttons\" : [0, 1, 2, 3]", File.ReadAllText("joysticks_setup.json"));
 	}
 
 	[Fact]
@@ -336,6 +345,7 @@ public class LibraryJobTests : TestBase
 		manager.AddNew();
 		Assert.Equal("Palette_3", manager.CurrentPalette.Name);
 		Assert.Equal(Color.magenta, manager.GetColorByName("BACK"));
+		manager.CurrentPalette.SetColor("TEXT", new Color(0f, 0f, 1f, 0.2f));
 		manager.AddNew();
 		manager.Delete(4);
 		Assert.Equal(4, manager.GetPaletteNames().Length);
@@ -343,6 +353,9 @@ public class LibraryJobTests : TestBase
 		Engine.Clear();
 		Assert.Equal(new[] { "A", "B", "C", "Palette_3" }, Palettes(null).GetPaletteNames());
 		Assert.Equal(0f, Palettes(null).GetColorByName("BACK").g);
+		manager = Palettes(null);
+		manager.ApplyPalette(3);
+		Assert.Equal(new Color(0f, 0f, 1f, 51f / 255f), manager.GetColorByName("TEXT"));
 	}
 
 	[Fact]
@@ -360,6 +373,7 @@ public class LibraryJobTests : TestBase
 		go.SetActive(false);
 		manager.ApplyPalette(2);
 		Assert.Equal(1f, image.color.g);
+		new GameObject("bare").AddComponent<PaletteDepend>().NameFromPalette = "BACK";
 	}
 
 	[Fact]
@@ -395,6 +409,13 @@ public class LibraryJobTests : TestBase
 		Input.SetTouches(new Touch { position = new Vector2(640f, 100f) });
 		Frames(1);
 		Assert.Equal(snapped - 1f, go.transform.position.x, 3);
+		// a snap time shorter than a frame still snaps back
+		Scene.Set(container, "bordersSnapTime", 0.01f);
+		Input.SetTouches(new Touch { position = new Vector2(640f + 216f, 100f) });
+		Frames(1);
+		Input.SetTouches();
+		Frames(120);
+		Assert.InRange(go.transform.position.x, 1.97f, 2.03f);
 	}
 
 	[Fact]
@@ -414,15 +435,21 @@ public class LibraryJobTests : TestBase
 		Assert.Equal(2f, second.localPosition.x, 3);
 		Assert.Equal(2f, go.transform.GetChild(0).localScale.x, 3);
 		Assert.Equal(-0.2f, go.transform.GetChild(0).position.z, 3);
+		go.transform.position = new Vector3(0f, 1f, 1f);
 		list.OpenOnPos(2, 10f);
 		Frames(2);
 		Assert.Equal(2, list.FocusedChild);
 		Assert.Equal(0f, third.position.x, 3);
+		Assert.Equal(1f, third.position.y, 3);
+		Assert.Equal(0.8f, third.position.z, 3);
 		Assert.Equal(-2f, second.position.x, 3);
 		list.HideList(6f, 0.5f);
 		Frames(35);
 		Assert.True(second.position.x < -3f);
 		Assert.Equal(0f, third.position.x, 3);
+		ScrollChild lone = Inactive("lone").AddComponent<ScrollChild>();
+		lone.Init(2, 1.5f, 1f, 0.1f);
+		Assert.Equal(3f, lone.transform.localPosition.x);
 	}
 
 	[Fact]
@@ -494,6 +521,19 @@ public class LibraryJobTests : TestBase
 		Assert.Equal(-640f, panel.anchoredPosition.x, 3);
 		Assert.False(screen.IsActive);
 		Assert.False(go.activeSelf);
+		// shown again while an animated hide runs
+		screen.Switch(true, false);
+		screen.Switch(false);
+		Frames(5);
+		screen.UpdateScreen();
+		screen.Switch(true, false);
+		for (int i = 0; i < 20; i++)
+		{
+			Frames(1);
+			screen.UpdateScreen();
+		}
+		Assert.True(go.activeSelf);
+		Assert.Equal(0f, panel.anchoredPosition.x, 3);
 	}
 
 	[Fact]

@@ -128,8 +128,6 @@ namespace ElriNex
     
     private void OnGUI()
     {
-      // The switch cooldown counts down here, so it only advances on frames where OnGUI is called.
-      this.nextSwitchDelay -= Time.deltaTime;
       if (!this.showDebug)
       {
         return;
@@ -177,11 +175,13 @@ namespace ElriNex
     /// </summary>
     public void Switch()
     {
-      if (this.nextSwitchDelay >= 0f)
+      // nextSwitchDelay holds the time the next switch is allowed from, as OnGUI runs more than
+      // once a frame and can't count the delay down.
+      if (Time.time < this.nextSwitchDelay)
       {
         return;
       }
-      this.nextSwitchDelay = NEXT_SWITCH_DELAY;
+      this.nextSwitchDelay = Time.time + NEXT_SWITCH_DELAY;
       if (this.showDebug)
       {
         this.Hide();

@@ -19,6 +19,7 @@ namespace ElriNex {
 		public static string Format(string json)
 		{
 			string newJson = string.Empty;
+			bool inString = false;
 			// cleans up
 			tabsStr		= string.Empty;
 			tabsNum		= 0;
@@ -29,6 +30,16 @@ namespace ElriNex {
 				
 				char currentChar = json[i];
 				c = currentChar.ToString();
+				// strings are copied as they are, each backslash with the character it escapes
+				if (inString || c == "\"")
+				{
+					if (c == "\\")
+						c += json[++i];
+					else if (c == "\"")
+						inString = !inString;
+					newJson += c;
+					continue;
+				}
 				switch (c)
 				{
 					case "{":

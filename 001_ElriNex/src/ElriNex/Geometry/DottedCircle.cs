@@ -86,6 +86,14 @@ namespace ElriNex.Geometry
             meshRenderer.receiveShadows = false;
         }
 
+        void OnDestroy()
+        {
+            // The mesh made in Init belongs to this component alone. DestroyImmediate, as edit
+            // mode allows no Destroy.
+            if (mesh != null)
+                DestroyImmediate(mesh);
+        }
+
         void RedrawMesh()
         {
             // With no material nothing is built and drawed stays false, so Update keeps retrying.

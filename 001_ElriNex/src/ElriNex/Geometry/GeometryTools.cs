@@ -38,7 +38,7 @@ namespace ElriNex.Geometry
             float h = maxy - miny;
 
             // find UV width and height
-            float uvw = w > h ? 1 : (w / h);
+            float uvw = w >= h ? 1 : (w / h);
             float uvh = w > h ? (h / w) : 1;
 
             // compose UV for lower part of mesh
@@ -50,8 +50,9 @@ namespace ElriNex.Geometry
                 cx -= minx;
                 cy -= miny;
 
-                cx /= w;
-                cy /= h;
+                // a side of zero length (all points on one line) keeps its 0
+                if (w > 0f) cx /= w;
+                if (h > 0f) cy /= h;
 
                 cx *= uvw;
                 cy *= uvh;

@@ -115,6 +115,11 @@ namespace ElriNex.Geometry
                 return;
 
             lines = new List<Transform>();
+            // Hidden lines already under this transform, kept by the scene while this list was
+            // lost (script reload, scene reload), are taken back rather than made again.
+            for (int i = 0; i < transform.childCount; i++)
+                if (transform.GetChild(i).gameObject.hideFlags == HideFlags.HideInHierarchy)
+                    lines.Add(transform.GetChild(i));
             initialized = true;
         }
 
@@ -211,7 +216,7 @@ namespace ElriNex.Geometry
 
         void OnApplicationQuit()
         {
-            // Makes the next Update start a new, empty lines list.
+            // Makes the next Update build the lines list again.
             initialized = false;
         }
     }

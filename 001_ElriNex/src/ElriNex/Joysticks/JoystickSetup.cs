@@ -648,8 +648,11 @@ namespace ElriNex.Joysticks
 			// formats it up
 			jsonString = JsonFormatter.Format(jsonString);
 			
-			// builds up the file path
-			string path = SETUP_FILE_PATH + SETUP_FILE_NAME + SETUP_FILE_EXT;
+			// builds up the file path: the bare file, which Init reads first, when it exists or
+			// when there is no Assets/Resources folder (a built game); else the Resources one
+			string path = SETUP_FILE_NAME + SETUP_FILE_EXT;
+			if (!File.Exists(path) && Directory.Exists(SETUP_FILE_PATH))
+				path = SETUP_FILE_PATH + path;
 			
 			// if the file allready exists
 			if (File.Exists(path))

@@ -24,8 +24,6 @@ namespace ElriNex.Palettes
 		public ColorData(string name = "Color")
 		{
 			this.name	= name;
-			// Only Color is set; hexValue and alpha keep their field defaults, so JsonData may not
-			// match the colour.
 			this.Color	= Color.magenta;
 		}
 
@@ -76,6 +74,9 @@ namespace ElriNex.Palettes
 			get { return color; }
 			set { 
 					color = value;
+					// kept in step, so JsonData saves this colour
+					hexValue	= ColorTools.HexFromColor(value);
+					alpha		= ColorTools.AlphaFromColor(value);
 			}
 		}
 

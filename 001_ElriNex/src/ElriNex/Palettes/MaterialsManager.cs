@@ -269,6 +269,8 @@ namespace ElriNex.Palettes
 				return;
 			
 			palettes[0].SetColors(defaultPalette.Colors, defaultPalette.Hexes);
+			// a blend still running would make ApplyPalette return at once
+			lerping = false;
 			ApplyPalette(0);
 		}
 		

@@ -58,7 +58,7 @@ namespace ElriNex.Palettes {
 			if(this.image == null && this.text == null) {
 				this.Init();
 			}
-			if(this.type == Type.Image) {
+			if(this.type == Type.Image && this.image != null) {
 				image.color = color;
 			} else if(this.type == Type.Text) {
 				text.color = color;

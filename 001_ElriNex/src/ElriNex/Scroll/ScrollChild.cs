@@ -44,11 +44,9 @@ namespace ElriNex.Scroll
     {
       this.tf = this.transform;
       this.startScale = this.tf.localScale;
-      // Runs while index and step still hold their previous values, so the lines below do not
-      // affect this position.
-      this.RestorePosition();
       this.index = index;
       this.step = step;
+      this.RestorePosition();
       this.scaleFactor = scaleFactor;
       this.scaleTweenTime = scaleTweenTime;
       if (this.scaleTween == null)
@@ -98,7 +96,7 @@ namespace ElriNex.Scroll
       else
       {
         this.tf.localScale = this.startScale * this.scaleFactor;
-        this.tf.position = Vector3.forward * FRONT;
+        this.tf.localPosition += Vector3.forward * (FRONT - this.tf.localPosition.z);
       }
     }
     
@@ -109,6 +107,7 @@ namespace ElriNex.Scroll
       if (!animated)
       {
         this.tf.localScale = this.startScale;
+        this.tf.localPosition -= Vector3.forward * this.tf.localPosition.z;
         return;
       }
       // Unfocusing takes half the focus time.

@@ -213,9 +213,6 @@ namespace ElriNex.Scroll
       this.tf.position = oldPos;
       this.childs[index].Focus(animatedFocus);
       oldPos = this.childs[index].transform.position;
-      // The container's Y is added on top of the position Focus set, so the focused child keeps
-      // the container's height.
-      oldPos += Vector3.up * this.tf.position.y;
       oldPos.x = 0f;
       this.childs[index].transform.position = oldPos;
       this.focusedChild = index;

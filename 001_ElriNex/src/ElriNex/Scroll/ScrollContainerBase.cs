@@ -52,9 +52,10 @@ public class ScrollContainerBase : MonoBehaviour
 
 
 	/// <summary>
-	/// Read once at construction, so a later resolution change is not seen here.
+	/// Read once at start-up (the engine allows no Screen calls while constructing), so a later
+	/// resolution change is not seen here.
 	/// </summary>
-	float screenWidth = Screen.width;
+	float screenWidth;
 	float screenToWorld;
 	
 	// автоопределение экрана или мыши
@@ -112,6 +113,7 @@ public class ScrollContainerBase : MonoBehaviour
 
 		mainCamera = Camera.main;
 		tf = transform;
+		screenWidth = Screen.width;
 
 		// Limits are fixed from the position at start-up; calling Restart after moving the
 		// container recentres them.
@@ -282,7 +284,10 @@ public class ScrollContainerBase : MonoBehaviour
 		touchDelta = (1f - friction) * snapDelta;
 		//написанное выше возможно, т.к. основная формула имеет вид  t = a * (f^n - 1) / (f - 1). если рассмотреть умножение на n при n-> oo, то все сводится к 1-... - т.к oo скобка-> oo, а оставшееся сокращается.
 
-		touchDelta /= (1f - Mathf.Pow(friction, snapTime));
+		// A snap time shorter than one frame gives 0 frames and keeps the plain coasting delta,
+		// whose whole run is snapDelta.
+		if (snapTime > 0)
+			touchDelta /= (1f - Mathf.Pow(friction, snapTime));
 
 
 		snapping = true;

@@ -65,6 +65,8 @@ public class UIScreenBase : MonoBehaviour
 	}
 
 	bool isActive;
+	// set while an animated hide runs, when isActive is still true
+	bool hiding;
 	public bool IsActive
 	{
 		get
@@ -117,6 +119,7 @@ public class UIScreenBase : MonoBehaviour
 
 		//показываем. помечаем
 		isActive = true;
+		hiding = false;
 
 		if (!animated)
 		{//без анимации - сразу все в лист экрана
@@ -190,6 +193,7 @@ public class UIScreenBase : MonoBehaviour
 				}
 				// Hiding runs at half the length; OnHided deactivates the object when it ends.
 				tween.Start(0f, 1f, animationTime * HIDE_FACTOR, EaseTypes.EaseInCubic, 0f, OnHided);
+				hiding = true;
 			}
 			
 			for (int e = 0; e < childCount; e++)
@@ -201,7 +205,7 @@ public class UIScreenBase : MonoBehaviour
 
 	public virtual void Switch(bool enable, bool animated = true)
 	{
-		if (enable && !isActive)
+		if (enable && (!isActive || hiding))
 		{
 			// Activated before Show so the object is active while its elements are placed.
 			gameObject.SetActive(true);
