@@ -92,9 +92,9 @@ public class Cam : MonoBehaviour
     if(exploding)
     {
       leftExplodeTime -= Time.deltaTime;
-      // The timer is never reset, so after the first step one step advances every frame.
       if(leftExplodeTime <= 0.0f)
       {
+        leftExplodeTime = explodeStepDuration;
         explodeStep++;
         if(explodeStep == explodeSteps)
         {

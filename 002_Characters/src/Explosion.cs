@@ -13,10 +13,11 @@ public class Explosion : MonoBehaviour {
 		}
 	}
 
-	// Use this for initialization
-	void Start () {
+	// Runs each time the blast is taken, new or back from the pool.
+	void OnEnable () {
 		// This overrides the serialized value.
 		leftTime = 0.66f;
+		played = false;
 		// Roughly half of blasts are flipped around Y for variety.
 		if (Random.Range(0, 1000) > 500) {
 			transform.eulerAngles = Vector3.up * 180;

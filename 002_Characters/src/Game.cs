@@ -553,6 +553,9 @@ public class Game : MonoBehaviour
 				break;
 				
 			case GameState.Pause:
+				// Pressed over the start-of-round tip, it dismisses the tip too.
+				showingTip = false;
+				ui.HideTip();
 				state = GameState.Game;
 				break;
 		}

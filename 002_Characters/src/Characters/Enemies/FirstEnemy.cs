@@ -41,7 +41,7 @@ namespace Characters.Enemies
 
         if(hero.Killed)
         {
-          hero = null;
+          HeroExit();
         }
       }
       else

@@ -38,8 +38,9 @@ namespace Characters.Enemies
       base.StartEnemy();
       type = EnemyType.Pentagram;
 
-      // Health is not scaled by hero count for casters, and prevHealth keeps the base value.
+      // Health is not scaled by hero count for casters.
       health = balance.pentragramEnemyHealth;
+      prevHealth = health;
       movement.Speed = balance.pentragramEnemySpeed;
 
       animator.SetBool("casting", false);
