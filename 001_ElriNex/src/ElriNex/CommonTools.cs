@@ -143,15 +143,15 @@ namespace ElriNex
             if (array.Length == 0)
                 return "{(empty)}";
 
-            int widthXd = array.GetLength(0);
-            int heightXd = array.GetLength(1);
+            int width = array.GetLength(0);
+            int height = array.GetLength(1);
 
             // A "(width, height)" header comes first, then one text line per first index. Every
             // value, the last included, is followed by ", ".
-            string result = "(" + widthXd + ", " + heightXd + ")\n{\n";
-            for (int x = 0; x < widthXd; x++)
+            string result = "(" + width + ", " + height + ")\n{\n";
+            for (int x = 0; x < width; x++)
             {
-                for (int y = 0; y < heightXd; y++)
+                for (int y = 0; y < height; y++)
                 {
                     result += array[x, y] + ", ";
                 }

@@ -28,8 +28,7 @@ namespace ElriNex {
 			for (int i = 0; i < json.Length; i++)
 			{
 				
-				char currentChar = json[i];
-				c = currentChar.ToString();
+				c = json[i].ToString();
 				// strings are copied as they are, each backslash with the character it escapes
 				if (inString || c == "\"")
 				{

@@ -134,7 +134,6 @@ namespace ElriNex
 		/// <param name="vec2">Vector2.</param>
 		public static float AngleBetween(this Vector3 vec1, Vector3 vec2)
 		{
-			float angle;
 			float angle1 = Mathf.Atan2(vec1.y, vec1.x);
 			float angle2 = Mathf.Atan2(vec2.y, vec2.x);
 			
@@ -146,8 +145,7 @@ namespace ElriNex
 			angle1	= angle1 >= 0 ? NormalizeAngle(angle1, true)+shifting	: NormalizeAngle(angle1, true);
 			angle2	= angle2 >= 0 ? NormalizeAngle(angle2, true)+shifting	: NormalizeAngle(angle2, true);
 			
-			angle = angle2 - angle1;
-			return angle;
+			return angle2 - angle1;
 		}
 		
 		/// <summary>

@@ -466,8 +466,8 @@ namespace ElriNex.Joysticks
 							// creates a new json object
 							axisData = new LitJson.JsonData();
 							// inserts the default values
-							axisData["name"]		= (LitJson.JsonData)axes[i].Name;
-							axisData["inverted"]	= (LitJson.JsonData)axes[i].Inverted;
+							axisData["name"]		= axes[i].Name;
+							axisData["inverted"]	= axes[i].Inverted;
 							// adds it to the axes data
 							axesData[i.ToString()]	= axisData;
 						}
@@ -525,8 +525,8 @@ namespace ElriNex.Joysticks
 					// initalizes the json data
 					LitJson.JsonData	axisObj = new LitJson.JsonData();
 					// inits the values
-					axisObj["name"]		= (LitJson.JsonData)axes[i].Name;
-					axisObj["inverted"]	= (LitJson.JsonData)axes[i].Inverted;
+					axisObj["name"]		= axes[i].Name;
+					axisObj["inverted"]	= axes[i].Inverted;
 					
 					// inserts it
 					axesData[i.ToString()] = axisObj;
@@ -630,8 +630,8 @@ namespace ElriNex.Joysticks
 			for (int i = 0; i < AXES_NUM; i++)
 			{
 				LitJson.JsonData axisData = new LitJson.JsonData();
-				axisData["name"]		= (LitJson.JsonData)setupAxes[i].Name;
-				axisData["inverted"]	= (LitJson.JsonData)setupAxes[i].Inverted;
+				axisData["name"]		= setupAxes[i].Name;
+				axisData["inverted"]	= setupAxes[i].Inverted;
 				
 				axesData[i.ToString()] = axisData;
 			}
@@ -682,7 +682,7 @@ namespace ElriNex.Joysticks
 		{
 			// One row per joystick slot (JOYSTICK_NUM = 4), each with BUTTONS_NUM = 20 KeyCodes in
 			// button order.
-			buttons		= new KeyCode[4][];
+			buttons		= new KeyCode[JOYSTICK_NUM][];
 
 			buttons[0]	= new KeyCode[] {KeyCode.Joystick1Button0,
 										 KeyCode.Joystick1Button1,

@@ -53,9 +53,7 @@ namespace ElriNex.Joysticks
 				}
 				
 				// Result is in radians, from -PI to PI, measured from the horizontal axis.
-				float angle = Mathf.Atan2(y, x);
-				
-				return angle;
+				return Mathf.Atan2(y, x);
 			}
 		}
 	}

@@ -73,8 +73,7 @@ namespace ElriNex.Palettes {
 		}
 		
 		public void ApplyFromPalette(PaletteData palette) {
-			Color color = palette.GetColor(nameFromPalette);
-			ApplyColor(color);
+			ApplyColor(palette.GetColor(nameFromPalette));
 		}
 
 		public bool Equals(PaletteDepend other) {

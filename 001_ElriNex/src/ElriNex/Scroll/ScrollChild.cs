@@ -89,8 +89,8 @@ namespace ElriNex.Scroll
       {
         // An animated focus starts at half the focused size and grows to the full one.
         this.tf.localScale = this.startScale * this.scaleFactor * 0.5f;
-        this.scaleTween.Start(this.tf.localScale.x, this.startScale.x * this.scaleFactor, this.scaleTweenTime, new Tween.Ease(EaseTypes.EaseOutCubic));
-        this.moveTween.Start(this.tf.localPosition.z, FRONT, this.scaleTweenTime, new Tween.Ease(EaseTypes.EaseOutCubic));
+        this.scaleTween.Start(this.tf.localScale.x, this.startScale.x * this.scaleFactor, this.scaleTweenTime, EaseTypes.EaseOutCubic);
+        this.moveTween.Start(this.tf.localPosition.z, FRONT, this.scaleTweenTime, EaseTypes.EaseOutCubic);
         this.movementAxis = Vector3.forward;
       }
       else
@@ -111,8 +111,8 @@ namespace ElriNex.Scroll
         return;
       }
       // Unfocusing takes half the focus time.
-      this.scaleTween.Start(this.tf.localScale.x, this.startScale.x, this.scaleTweenTime * 0.5f, new Tween.Ease(EaseTypes.EaseOutCubic));
-      this.moveTween.Start(this.tf.localPosition.z, 0f, this.scaleTweenTime * 0.5f, new Tween.Ease(EaseTypes.EaseOutCubic));
+      this.scaleTween.Start(this.tf.localScale.x, this.startScale.x, this.scaleTweenTime * 0.5f, EaseTypes.EaseOutCubic);
+      this.moveTween.Start(this.tf.localPosition.z, 0f, this.scaleTweenTime * 0.5f, EaseTypes.EaseOutCubic);
       this.movementAxis = Vector3.forward;
     }
     
@@ -137,8 +137,7 @@ namespace ElriNex.Scroll
         Vector3 newStartPoint = this.tf.position;
         newStartPoint.x = left ? -centerZone : centerZone;
         this.tf.position = newStartPoint;
-        centerZone = this.tf.localPosition.x;
-        addValue = trueStartPos - centerZone;
+        addValue = trueStartPos - this.tf.localPosition.x;
       }
       else
       {
@@ -149,11 +148,11 @@ namespace ElriNex.Scroll
       }
       if (appear)
       {
-        this.moveTween.Start(0f, addValue, appearanceTime, new Tween.Ease(EaseTypes.EaseOutQuad));
+        this.moveTween.Start(0f, addValue, appearanceTime, EaseTypes.EaseOutQuad);
       }
       else
       {
-        this.moveTween.Start(0f, addValue, appearanceTime, new Tween.Ease(EaseTypes.EaseInQuad));
+        this.moveTween.Start(0f, addValue, appearanceTime, EaseTypes.EaseInQuad);
       }
     }
     #endregion

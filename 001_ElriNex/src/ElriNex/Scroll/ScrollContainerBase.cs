@@ -256,7 +256,7 @@ public class ScrollContainerBase : MonoBehaviour
 			bordersRange = 0f;
 
 		// With no soft edge range there is nothing to snap back from.
-		if (bordersRange < 0.000001f) return;
+		if (bordersRange < MathTools.PRECISION) return;
 
 		float snapDelta = 0f;
 		if ( tf.position.x > maxX ) 

@@ -159,7 +159,7 @@ public class UIScreenBase : MonoBehaviour
 			Init();
 		}
 
-		if (MathTools.EqualTo(animationTime, 0f, 1e-6f))
+		if (MathTools.EqualTo(animationTime, 0f))
 			animated = false;
 
 
