@@ -150,7 +150,7 @@ public class Game : MonoBehaviour
 		StartCoroutine(DelayedStart(0.5f));
 	}
 
-	System.Collections.Generic.IEnumerator<WaitForSeconds> DelayedStart(float delay)
+	IEnumerator<WaitForSeconds> DelayedStart(float delay)
 	{
 		yield return new WaitForSeconds(delay);
 
@@ -248,7 +248,7 @@ public class Game : MonoBehaviour
 		cam.UpdateCam();
 		hud.UpdateHud();
 
-		if (Input.GetKey(KeyCode.Q) && Input.GetKey(KeyCode.Q) && Input.GetKey(KeyCode.Q))
+		if (Input.GetKey(KeyCode.Q))
 		{
 			ResetScore();
 		}
@@ -328,9 +328,7 @@ public class Game : MonoBehaviour
 		{
 			if (pizzas[i].Eaten)
 			{
-				// Pool slot 9 holds pizzas and slot 0 holds heroes; Pop and Push must use the same
-				// slot.
-				pool.Push(9, pizzas[i].gameObject);
+				pool.Push(Pool.PIZZA, pizzas[i].gameObject);
 				pizzas.RemoveAt(i);
 				n--;
 				i--;
@@ -350,7 +348,7 @@ public class Game : MonoBehaviour
 		heroes = new List<Hero>();
 		pizzas = new List<Pizza>();
 
-		GameObject heroObj = pool.Pop(0);
+		GameObject heroObj = pool.Pop(Pool.HERO);
 		CommonTools.Activate(heroObj);
 		heroObj.name = "Hero_1";
 		heroes.Add(heroObj.GetComponent<Hero>());
@@ -372,7 +370,7 @@ public class Game : MonoBehaviour
 		}
 		else if(heroesCount == 2)
 		{
-			GameObject secondHero = pool.Pop(0);
+			GameObject secondHero = pool.Pop(Pool.HERO);
 			CommonTools.Activate(secondHero);
 			secondHero.name = "Hero_2";
 			heroes.Add(secondHero.GetComponent<Hero>());
@@ -419,7 +417,7 @@ public class Game : MonoBehaviour
 		{
 			foreach (Hero hero in heroes)
 			{
-				pool.Push(0, hero.gameObject);
+				pool.Push(Pool.HERO, hero.gameObject);
 			}
 			
 			heroes.Clear();
@@ -429,7 +427,7 @@ public class Game : MonoBehaviour
 		{
 			foreach (Pizza pizza in pizzas)
 			{
-				pool.Push(9, pizza.gameObject);
+				pool.Push(Pool.PIZZA, pizza.gameObject);
 			}
 
 			pizzas.Clear();
@@ -444,7 +442,7 @@ public class Game : MonoBehaviour
 
 	public void SpawnPizza(Vector3 pos, bool super = false)
 	{
-		Pizza pizza = pool.Pop(9).GetComponent<Pizza>();
+		Pizza pizza = pool.Pop(Pool.PIZZA).GetComponent<Pizza>();
 		CommonTools.Activate(pizza);
 
 		pizza.Eaten = false;

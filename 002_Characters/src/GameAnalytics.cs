@@ -29,7 +29,6 @@ class GameAnalytics : MonoBehaviour
 	/// </summary>
 	public void Finished(int score, int spawnedLasers, int spawnedTurrets, bool heroDied)
 	{
-		string name = "result";
 		Dictionary<string, object> data = new Dictionary<string, object>();
 
 		data.Add("score", score);
@@ -37,6 +36,6 @@ class GameAnalytics : MonoBehaviour
 		data.Add("spawnedTurrets", spawnedTurrets);
 		data.Add("heroDied", heroDied);
 
-		Analytics.CustomEvent(name, data);
+		Analytics.CustomEvent("result", data);
 	}
 }

@@ -37,8 +37,7 @@ public class VFX : MonoBehaviour {
 		for (int i = 0; i < count; i++) {
 			explosions[i].UpdateExplosion();
 			if (explosions[i].Played) {
-				// Finished explosions go to the pool under key 7.
-				pool.Push (7, explosions[i].gameObject);
+				pool.Push (Pool.EXPLOSION, explosions[i].gameObject);
 				explosions.RemoveAt(i);
 				count--;
 				i--;

@@ -79,7 +79,7 @@ namespace Characters.Enemies
     {
       get
       {
-        return ((float)casted / (float)(MAX_CAST));
+        return casted / MAX_CAST;
       }
     }
     // =============================================================
@@ -156,7 +156,7 @@ namespace Characters.Enemies
       }
 
       // A spawn delay of zero switches normal spawning off.
-      if (!noSpawn && !MathTools.EqualTo(spawnDelay, 0f, 1e-06f))
+      if (!noSpawn && !MathTools.EqualTo(spawnDelay, 0f))
       {
         timeTillNextSpawn -= Time.deltaTime;
         if( timeTillNextSpawn < 0 )
@@ -273,15 +273,15 @@ namespace Characters.Enemies
       // A single roll against descending thresholds selects the enemy type.
       if(rnd >= thirdProbability)
       {
-        enemy = (EnemyBase)pool.Pop(3).GetComponent<EnemyBase>();
+        enemy = pool.Pop(Pool.THIRD_ENEMY).GetComponent<EnemyBase>();
       }
       else if(rnd >= secondProbability)
       {
-        enemy = (EnemyBase)pool.Pop(2).GetComponent<EnemyBase>();
+        enemy = pool.Pop(Pool.SECOND_ENEMY).GetComponent<EnemyBase>();
       }
       else
       {
-        enemy = (EnemyBase)pool.Pop(1).GetComponent<EnemyBase>();
+        enemy = pool.Pop(Pool.FIRST_ENEMY).GetComponent<EnemyBase>();
       }
       
       // Activated before StartEnemy so components are live during initialisation.
@@ -310,7 +310,7 @@ namespace Characters.Enemies
 
       // Destination is set after StartEnemy because its setter uses the movement that StartEnemy
       // fetches.
-      PentagramEnemy enemy = (PentagramEnemy)pool.Pop(8).GetComponent<PentagramEnemy>();
+      PentagramEnemy enemy = pool.Pop(Pool.PENTRAGRAM_ENEMY).GetComponent<PentagramEnemy>();
       enemy.gameObject.SetActive(true);
       enemy.StartEnemy(balance);
       enemy.transform.position = spawnPos;
@@ -325,7 +325,7 @@ namespace Characters.Enemies
     {
       foreach (Transform pos in pentPos)
       {
-        PentagramEnemy enemy = (PentagramEnemy)pool.Pop(8).GetComponent<PentagramEnemy>();
+        PentagramEnemy enemy = pool.Pop(Pool.PENTRAGRAM_ENEMY).GetComponent<PentagramEnemy>();
         enemy.gameObject.SetActive(true);
         enemy.transform.position = pos.position;
         enemy.StartEnemy(balance);
@@ -397,16 +397,16 @@ namespace Characters.Enemies
       switch (enemy.Type)
       {
         case EnemyType.First:
-          pool.Push(1, enemy.gameObject);
+          pool.Push(Pool.FIRST_ENEMY, enemy.gameObject);
           break;
         case EnemyType.Second:
-          pool.Push(2, enemy.gameObject);
+          pool.Push(Pool.SECOND_ENEMY, enemy.gameObject);
           break;
         case EnemyType.Third:
-          pool.Push(3, enemy.gameObject);
+          pool.Push(Pool.THIRD_ENEMY, enemy.gameObject);
           break;
         case EnemyType.Pentagram:
-          pool.Push(8, enemy.gameObject);
+          pool.Push(Pool.PENTRAGRAM_ENEMY, enemy.gameObject);
           break;
       }
     }
@@ -420,8 +420,7 @@ namespace Characters.Enemies
 
       float r = UnityEngine.Random.Range(0f, 1f);
 
-      Vector3 v;
-      v = new Vector3();
+      Vector3 v = new Vector3();
 
       // Each side of the field is picked with probability one quarter.
       if (r >= 0.75f)

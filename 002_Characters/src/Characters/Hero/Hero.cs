@@ -190,7 +190,7 @@ namespace Characters.Hero
 			{
 				// Switches shader every 4 frames, giving an 8-frame blink cycle (about 7.5
 				// blinks/s at 60 fps).
-				if (Time.frameCount / 4 % 2 == 0)
+				if (Time.frameCount / SWITCH_SHADER_FRAMES_HERO % 2 == 0)
 				{
 					spriteRenderer.material.shader = shaderGUItext;
 					spriteRenderer.color = Color.white;
