@@ -10,7 +10,7 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 
 /// <summary>
-/// Central game state machine and round lifecycle. Exposes itself through the static Instace.
+/// Central game state machine and round lifecycle. Exposes itself through the static Instance.
 /// </summary>
 public class Game : MonoBehaviour
 {	
@@ -89,7 +89,7 @@ public class Game : MonoBehaviour
 		}
 	}
 
-	public static Game Instace
+	public static Game Instance
 	{
 		get { return instance; }
 	}

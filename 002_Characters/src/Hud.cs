@@ -54,7 +54,7 @@ public class Hud : MonoBehaviour
 	private Tween fadeTween;
 	private Vector3 screenSize;
 	private Vector3 heroHudMargin;
-	private Vector3 enemiesNudMargin;
+	private Vector3 enemiesHudMargin;
 
 	private Game game;
 
@@ -72,7 +72,7 @@ public class Hud : MonoBehaviour
 	{
 		instance = this;
 		heroHudMargin = new Vector3 (0.5f, 3.0f);
-		enemiesNudMargin = new Vector3 (0.0f, 2.0f, 0.0f);
+		enemiesHudMargin = new Vector3 (0.0f, 2.0f, 0.0f);
 		logoTween = new Tween (true);
 		fadeTween = new Tween (true);
 		// The logo's position in the scene is stored as its on-screen target before the logo is
@@ -85,7 +85,7 @@ public class Hud : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		game = Game.Instace;
+		game = Game.Instance;
 	}
 
 	public void StartHud(Characters.Hero.Hero hero1, Characters.Hero.Hero hero2)
@@ -94,7 +94,7 @@ public class Hud : MonoBehaviour
 		// relative to it, on the assumption that the camera is centred on the origin.
 		screenSize = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height));
 		screenSize.z = 0.0f;
-		enemyHud.transform.position = new Vector3 (0.0f, screenSize.y - enemiesNudMargin.y);
+		enemyHud.transform.position = new Vector3 (0.0f, screenSize.y - enemiesHudMargin.y);
 		if (game.MobileBuild)
 		{
 			heroHud1.transform.position = new Vector3 (screenSize.x - heroHudMargin.x, -screenSize.y + heroHudMargin.y);

@@ -79,7 +79,7 @@ public class MobileJoystick : MonoBehaviour
 		// its origin at the bottom-left.
 		deadZone = new Vector3 (Screen.width * DEAD_X, Screen.height * DEAD_Y);
 		gfx.Deactivate ();
-		game = Game.Instace;
+		game = Game.Instance;
 	}
 
 	// Update is called once per frame

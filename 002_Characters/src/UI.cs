@@ -99,7 +99,7 @@ Pause - Esc";
 		ElriNex.CommonTools.Deactivate (gameUI);
 		ElriNex.CommonTools.Deactivate (optionsUI);
 		ElriNex.CommonTools.Deactivate (resultUI);
-		if (Game.Instace.MobileBuild) {
+		if (Game.Instance.MobileBuild) {
 			ElriNex.CommonTools.Activate(startMobile);
 			ElriNex.CommonTools.Deactivate(startDesctop);
 		} else {
@@ -154,7 +154,7 @@ Pause - Esc";
 					ElriNex.CommonTools.Activate (startUI);
 					ElriNex.CommonTools.Deactivate (gameUI);
 					ElriNex.CommonTools.Deactivate (optionsUI);
-					startScreenBestScore.text = Game.Instace.BestScore.ToString ();
+					startScreenBestScore.text = Game.Instance.BestScore.ToString ();
 					ElriNex.CommonTools.Deactivate (resultUI);
 				}
 				break;

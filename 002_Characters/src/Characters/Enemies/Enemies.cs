@@ -106,7 +106,7 @@ namespace Characters.Enemies
 
       cam = Cam.Instance;
       vfx = VFX.Instance;
-      game = Game.Instace;
+      game = Game.Instance;
       killedEnemies = 0;
 
       castingCount = 0;

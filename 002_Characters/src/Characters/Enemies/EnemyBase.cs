@@ -30,7 +30,7 @@ namespace Characters.Enemies
       if(movement != null)
         movement.InitMovement();
 
-      game = Game.Instace;
+      game = Game.Instance;
       type = EnemyType.Base;
 
       // Health scales with hero count; subclasses reset health then multiply again.

@@ -12,7 +12,7 @@ namespace Characters.Hero
 	public class Hero : CharacterBase
 	{
 		// Member Fields
-        private const float DEALING_DAGAME_INDICATION = 0.2f;
+        private const float DEALING_DAMAGE_INDICATION = 0.2f;
 		private HeroMovement movement;
 		private AllGuns guns;
 		private Transform tf;
@@ -178,7 +178,7 @@ namespace Characters.Hero
          public override void DealDamage(float value)
         {
             base.DealDamage(value);
-            dealingDamageLeft = DEALING_DAGAME_INDICATION;
+            dealingDamageLeft = DEALING_DAMAGE_INDICATION;
             wasDealingDamage = true;
         }
 
@@ -248,7 +248,7 @@ namespace Characters.Hero
 				// two heroes exist.
 				if (other.GetComponent<Pizza>().Super)
 				{
-					Game.Instace.SpawnSuperLaser();
+					Game.Instance.SpawnSuperLaser();
 				}
 			}
           }
@@ -264,7 +264,7 @@ namespace Characters.Hero
 		// Protected & Private
 		private void CheckTurretSpawnKeys()
 		{
-			if (Game.Instace.MobileBuild)
+			if (Game.Instance.MobileBuild)
 			{
 				// mobile
 			}
